@@ -169,7 +169,7 @@ public class GameManager_HoleBlocker : GameManagerBase {
 		if (id == "Goal") {
 			Character c = other.gameObject.transform.root.GetComponent<Character>();
 			if (c != null) {
-				int playerNum = c.character.GetComponent<ControllerLogic>().playerNum;
+				int playerNum = c.character.GetComponent<ControllerLogicBase>().playerNum;
 				// Each goal is worth 200, capped at 1000, which is five goals. The popup still
 				// shows +200 after the cap is reached.
 				scoresText.CreatePopup("+200", scoresText.text[playerNum].transform.position, canvas.transform, PlayerManager.instance.players[playerNum].playerColor, true, 1);

@@ -453,7 +453,7 @@ public class OnlineCharacterSetup : GameManagerBase
                 else
                 {
                     controllers[i].GetComponent<ControllerLogicBase>().enableInput = false;
-                    ((controllers[i].GetComponent<NetworkedGooberController>().controller as ControllerPlayer).overrideMovement = true);
+                    (controllers[i].GetComponent<NetworkedGooberController>().controller as ControllerPlayer).overrideMovement = true;
                     (controllers[i].GetComponent<NetworkedGooberController>().controller as ControllerPlayer).target = spawns[i];
                     controllers[i].GetComponent<NetworkedGooberController>().overrideFacingDirection = true;
                     controllers[i].GetComponent<NetworkedGooberController>().facingDirectionOverride = -Vector3.forward;

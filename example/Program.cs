@@ -1,0 +1,25 @@
+using System;
+
+/// <summary>
+/// Plays Unity's part: builds the scene named on the command line, then runs the commands read
+/// from standard input, one a line.
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        if (args.Length == 0)
+        {
+            Console.WriteLine("usage: dotnet run --project example -- <scene> < commands.txt");
+            Console.WriteLine("scenes: " + string.Join(", ", Scenes.Names));
+            return 1;
+        }
+        Host.Start(args[0]);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            Host.Execute(line);
+        }
+        return 0;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The rig that holds the main camera.
+/// </summary>
+public class CameraContainer : MonoBehaviour
+{
+    public GameObject container;
+}

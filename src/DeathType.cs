@@ -1,0 +1,5 @@
+public enum DeathType
+{
+    STOP,
+    MAINTAIN_VELOCITY
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's Bolt listener: applies the lobby events to the player slots and the lobby state, and
+/// hands the other events to the scene that handles them.
+/// </summary>
+public class NetworkCallbacks : Bolt.GlobalEventListener
+{
+    public override void OnEvent(InitializePlayerDataReady evnt)
+    {
+        SetReady(evnt.onlineIndex, true);
+    }
+
+    public override void OnEvent(InitializePlayerDataUnready evnt)
+    {
+        SetReady(evnt.onlineIndex, false);
+    }
+
+    private void SetReady(int onlineIndex, bool ready)
+    {
+        PlayerManager.instance.players[onlineIndex].isReady = ready;
+        PlayerManager.instance.networkData.state.playerData[onlineIndex].ready = ready;
+    }
+
+    public override void OnEvent(InitializePlayerDataCustomization evnt)
+    {
+        PlayerSlot slot = PlayerManager.instance.players[evnt.onlineIndex];
+        PlayerDataEntry data = PlayerManager.instance.networkData.state.playerData[evnt.onlineIndex];
+        slot.playerName = data.playerName = evnt.playerName;
+        slot.playerColorIndex = data.playerColor = evnt.playerColor;
+        slot.playerColor = PlayerManager.instance.colors[evnt.playerColor].color;
+        slot.playerCostume = evnt.playerCostume;
+    }
+
+    public override void OnEvent(PlayerDrinkEvent evnt)
+    {
+        (GameManagerBase.instance as OnlineScoreScene)?.PlayerDrinkCallback(evnt);
+    }
+
+    public override void OnEvent(InitializePlayerDrink evnt)
+    {
+        (GameManagerBase.instance as OnlineScoreScene)?.InitializePlayerDrinkCallback(evnt);
+    }
+
+    public override void OnEvent(NInputState evnt)
+    {
+        if (KeyboardControl.instance != null)
+        {
+            KeyboardControl.instance.ReceiveInput(evnt);
+        }
+    }
+}

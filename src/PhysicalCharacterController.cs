@@ -1,0 +1,63 @@
+using UnityEngine;
+
+/// <summary>
+/// A character body driven by its controller: each frame it moves by GetMovement and jumps on
+/// GetJump, falling back to the height it started at.
+/// </summary>
+public class PhysicalCharacterController : MonoBehaviour
+{
+    public ControllerLogicBase controller;
+    public Camera camera;
+    public float speed = 5;
+    public float jumpSpeed = 6;
+    public float gravity = 20;
+    public bool dead;
+    public bool ragdolling;
+    public DeathType deathType;
+    public Vector3 velocity;
+    private float groundY;
+
+    void Start()
+    {
+        if (controller == null)
+        {
+            controller = GetComponent<ControllerLogicBase>();
+        }
+        groundY = transform.position.y;
+    }
+
+    void Update()
+    {
+        float dt = Time.deltaTime;
+        if (!dead)
+        {
+            Vector3 move = controller.GetMovement() * speed;
+            velocity = new Vector3(move.x, velocity.y, move.z);
+            if (controller.GetJump() && transform.position.y <= groundY)
+            {
+                velocity.y = jumpSpeed;
+            }
+        }
+        else if (deathType != DeathType.MAINTAIN_VELOCITY)
+        {
+            velocity = Vector3.zero;
+        }
+        velocity.y -= gravity * dt;
+        Vector3 p = transform.position + velocity * dt;
+        if (p.y <= groundY)
+        {
+            p.y = groundY;
+            velocity.y = 0;
+        }
+        transform.position = p;
+    }
+
+    /// <summary>
+    /// The character stops taking input; MAINTAIN_VELOCITY keeps it sliding on.
+    /// </summary>
+    public void Die(DeathType type, float a, float b, float c)
+    {
+        dead = true;
+        deathType = type;
+    }
+}

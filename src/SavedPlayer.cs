@@ -1,0 +1,7 @@
+[System.Serializable]
+public class SavedPlayer
+{
+    public string name;
+    public int color;
+    public int costume;
+}

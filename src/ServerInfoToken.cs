@@ -1,0 +1,7 @@
+/// <summary>
+/// Host info published for the room list.
+/// </summary>
+public class ServerInfoToken : Bolt.IProtocolToken
+{
+    public int numPlayers;
+}

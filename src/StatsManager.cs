@@ -1,0 +1,49 @@
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Persistent stats and achievements, stored as JSON under the persistent data path.
+/// </summary>
+public class StatsManager : MonoBehaviour
+{
+    public static StatsManager instance;
+
+    public int GamesPlayed;
+    public int GamesWon;
+    public int TotalScore;
+    public bool FourPlayerGame;
+    public bool PerfectGame;
+    public bool PlayGame_Online;
+    public bool SpringCleaning;
+    public bool PlayerOneDrankAll;
+    public bool PlayerTwoDrankAll;
+    public bool PlayerThreeDrankAll;
+    public bool PlayerFourDrankAll;
+    public bool UnlockDrankAllOne;
+    public bool UnlockDrankAllTwo;
+    public bool UnlockDrankAllThree;
+    public bool UnlockDrankAllFour;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    /// <summary>
+    /// A new match: every player has drunk all so far.
+    /// </summary>
+    public void ResetGameStats()
+    {
+        PlayerOneDrankAll = PlayerTwoDrankAll = PlayerThreeDrankAll = PlayerFourDrankAll = true;
+    }
+
+    public void StoreStats()
+    {
+        Directory.CreateDirectory(Application.persistentDataPath);
+        new SaveGameFree.JsonSerializer().Serialize(new
+        {
+            GamesPlayed, GamesWon, TotalScore, FourPlayerGame, PerfectGame, PlayGame_Online, SpringCleaning,
+            UnlockDrankAllOne, UnlockDrankAllTwo, UnlockDrankAllThree, UnlockDrankAllFour
+        }, Path.Combine(Application.persistentDataPath, "stats.json"));
+    }
+}
