@@ -15,6 +15,7 @@ public static class Host
     public static void Start(string scene)
     {
         Engine.Reset();
+        Scenes.Loaded.Clear();
         Engine.sceneBuilder = Scenes.Build;
         Scenes.CreateManagers();
         Scenes.Build(scene);
@@ -78,7 +79,7 @@ public static class Host
 
     private static GameObject Find(string name)
     {
-        GameObject go = GameObject.Find(name);
+        GameObject go = Engine.Find(name);
         if (go == null) throw new ArgumentException("no object named " + name);
         return go;
     }

@@ -9,14 +9,21 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-    public static readonly string[] Names = { "chatfilter" };
+    public static readonly string[] Names = { "chatfilter", "holeblocker", "speedforce" };
     private static readonly List<GameObject> built = new List<GameObject>();
+    /// <summary>
+    /// The scenes built so far, in order.
+    /// </summary>
+    public static readonly List<string> Loaded = new List<string>();
 
     public static void Build(string name)
     {
+        Loaded.Add(name);
         switch (name)
         {
             case "chatfilter": ChatFilterScene(); break;
+            case "holeblocker": HoleBlockerScene(); break;
+            case "speedforce": SpeedforceScene(); break;
             default: Console.WriteLine("no scene named " + name); return;
         }
         Activate();
@@ -34,6 +41,7 @@ public static partial class Scenes
             built.Add(go);
         }
         go.transform.SetParent(parent);
+        go.transform.localPosition = Vector3.zero;
         return go;
     }
 

@@ -95,6 +95,7 @@ public class GameManagerBase : MonoBehaviour
         }
         gameTime += Chronos.Timekeeper.instance.Clock("Global Time").deltaTime;
         UpdateGameTimeText(gameTime);
+        UpdateScores();
         for (int i = 0; i < 4; i++)
         {
             if (PlayerManager.instance.players[i].isAI && PlayerManager.instance.players[i].player != null)

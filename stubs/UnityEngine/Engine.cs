@@ -181,6 +181,12 @@ namespace UnityEngine
             Send(b, "OnCollisionEnter", new Collision(a, point));
         }
 
+        /// <summary>An object by name, active or not, in the scene.</summary>
+        public static GameObject Find(string name)
+        {
+            return all.Find(go => go.name == name && go.InScene);
+        }
+
         static Collider ColliderOf(GameObject go)
         {
             return go.GetComponent<Collider>() ?? go.AddComponent<Collider>();

@@ -74,6 +74,7 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public float mass = 1;
+        public float drag;
         public bool useGravity = true;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -90,6 +91,7 @@ namespace UnityEngine
         internal void Integrate(float dt)
         {
             if (useGravity) velocity += Physics.gravity * dt;
+            velocity *= Mathf.Clamp01(1 - drag * dt);
             transform.position += velocity * dt;
         }
     }
