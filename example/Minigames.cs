@@ -116,3 +116,84 @@ public static partial class Scenes
         }
     }
 }
+
+public static partial class Scenes
+{
+    /// <summary>
+    /// Four goobers with swords, 48 shrubs and the rupee prefab.
+    /// </summary>
+    private static void RupeeRuckusScene()
+    {
+        GameManager_RupeeRuckus gm = Add<GameManager_RupeeRuckus>(Obj("GameManager"));
+        MinigameUI(gm, 60);
+        gm.weaponPrefab = GameObject.Prefab("Sword");
+        Add<Weapon>(gm.weaponPrefab, w => w.velocity = new Vector3(0, 4, 6));
+        gm.rupeePrefab = GameObject.Prefab("Rupee");
+        for (int i = 0; i < 48; i++)
+        {
+            GameObject shrub = Obj("Shrub" + i);
+            shrub.transform.position = new Vector3(-7 + 2 * (i % 8), 0, -5 + 2 * (i / 8));
+            Trigger(shrub);
+            gm.shrubs.Add(Add<Shrub>(shrub));
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject goober = Obj("Goober" + i);
+            goober.transform.position = new Vector3(-3 + 2 * i, 0, -8);
+            Add<Collider>(goober);
+            Add<BoltEntity>(goober);
+            GameObject volume = Obj("ActionVolume" + i, goober.transform);
+            Trigger(volume);
+            Add<NetworkedGooberController>(goober, g =>
+            {
+                g.onlineIndex = i;
+                g.localIndex = PlayerManager.instance.GetLocalFromOnline(i);
+                g.controller = Add<ControllerPlayer>(goober);
+                g.model = Add<CharacterModel>(goober);
+                g.anim = Add<Animator>(goober);
+                g.ragdoll = Add<RootMotion.Dynamics.PuppetMaster>(goober);
+                g.actionVolume = Add<ActionVolume>(volume);
+            });
+            gm.characters[i] = goober;
+        }
+    }
+
+    /// <summary>
+    /// The Bullet world, four spawns, the goals Goal10 and Goal20, two bumpers and the ball prefab.
+    /// </summary>
+    private static void SkeeballScene()
+    {
+        Add<BulletUnity.BulletPhysicsWorld>(Obj("BulletWorld"));
+        GameManager_Skeeball gm = Add<GameManager_Skeeball>(Obj("GameManager"));
+        MinigameUI(gm, 60);
+        gm.explosionPrefab = GameObject.Prefab("Explosion");
+        Add<ScreenShaker>(gm.explosionPrefab);
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject spawn = Obj("Spawn" + i);
+            spawn.transform.position = new Vector3(-3 + 2 * i, 0, -10);
+            gm.spawns.Add(spawn.transform);
+        }
+        string[] ids = { "Goal10", "Goal20", "Bumper", "Bumper" };
+        string[] names = { "Goal10", "Goal20", "Bumper0", "Bumper1" };
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject target = Obj(names[i]);
+            target.transform.position = new Vector3(0, 0, 10 + 5 * i);
+            Add<BulletUnity.BCollisionObject>(target);
+            Add<BProcessCollision>(target, p => p.id = ids[i]);
+            if (i < 2) gm.goals.Add(target.transform);
+        }
+        GameObject ball = GameObject.Prefab("Ball");
+        Add<BulletUnity.BRigidBody>(ball);
+        Add<ControllerPlayer>(ball);
+        Add<NetworkedGooberBubbleController>(ball);
+        Add<BProcessCollision>(ball, p => p.id = "Ball");
+        Add<RigidbodyRewind>(ball);
+        GameObject visual = Obj("BallVisual", ball.transform);
+        Add<PhysicsProxy>(Obj("BallProxy", ball.transform), p => p.target = visual);
+        Add<SetHeadColor>(visual);
+        Add<Renderer>(visual);
+        gm.playerPrefab = ball;
+    }
+}

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-    public static readonly string[] Names = { "chatfilter", "holeblocker", "speedforce" };
+    public static readonly string[] Names = { "chatfilter", "holeblocker", "rupeeruckus", "skeeball", "speedforce" };
     private static readonly List<GameObject> built = new List<GameObject>();
     /// <summary>
     /// The scenes built so far, in order.
@@ -24,6 +24,8 @@ public static partial class Scenes
             case "chatfilter": ChatFilterScene(); break;
             case "holeblocker": HoleBlockerScene(); break;
             case "speedforce": SpeedforceScene(); break;
+            case "rupeeruckus": RupeeRuckusScene(); break;
+            case "skeeball": SkeeballScene(); break;
             default: Console.WriteLine("no scene named " + name); return;
         }
         Activate();

@@ -77,9 +77,14 @@ public class GameManagerBase : MonoBehaviour
         SetupPlayer(i);
     }
 
+    /// <summary>
+    /// Spawns the scene's player prefab for slot i, named after the slot.
+    /// </summary>
     public void CreatePlayer(int i, Transform spawn)
     {
-        AddPlayer(i, Instantiate(playerPrefab, spawn.position, spawn.rotation));
+        GameObject player = Instantiate(playerPrefab, spawn.position, spawn.rotation);
+        player.name = playerPrefab.name + i;
+        AddPlayer(i, player);
     }
 
     public virtual void SetupPlayer(int i)

@@ -1,0 +1,77 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RupeeRuckusTests
+{
+    private static GameManager_RupeeRuckus Game()
+    {
+        TestHelpers.Start("rupeeruckus", "wait 0.1");
+        return (GameManager_RupeeRuckus)GameManagerBase.instance;
+    }
+
+    private static Shrub ShrubWith(GameManager_RupeeRuckus gm, bool gem, int skip = 0)
+    {
+        return gm.shrubList.Where(s => (s.value > 0) == gem).Skip(skip).First();
+    }
+
+    [Fact]
+    public void ASwingCutsTheShrubInReachHalfASecondLaterAndItsGemScores()
+    {
+        GameManager_RupeeRuckus gm = Game();
+        Assert.Equal(45, gm.shrubList.Count(s => s.value == 50));
+        Shrub shrub = ShrubWith(gm, true);
+        TestHelpers.Run("trigger ActionVolume0 " + shrub.name, "press 0 X", "wait 0.4");
+        Assert.False(shrub.cut);
+        TestHelpers.Run("wait 0.2");
+        Assert.True(shrub.cut);
+        Assert.Equal(50, gm.scores[0]);
+        Assert.Equal(shrub.transform.position + Vector3.up, Engine.Find("Rupee(Clone)").transform.position);
+        gm.timeLimit = 1;
+        TestHelpers.Run("wait 0.5");
+        Assert.Equal(new[] { "rupeeruckus", "score" }, Scenes.Loaded);
+        Assert.Equal(50, PlayerManager.instance.players[0].gameScore);
+    }
+
+    [Fact]
+    public void OnlyTheNearestUncutShrubIsCutAndAnEmptyOneGivesNothing()
+    {
+        GameManager_RupeeRuckus gm = Game();
+        Shrub empty = ShrubWith(gm, false);
+        Shrub far = ShrubWith(gm, true);
+        Engine.Find("Goober0").transform.position = empty.transform.position;
+        TestHelpers.Run("trigger ActionVolume0 " + far.name, "trigger ActionVolume0 " + empty.name, "press 0 X", "wait 0.6");
+        Assert.True(empty.cut);
+        Assert.False(far.cut);
+        Assert.Equal(0, gm.scores[0]);
+        Assert.Null(Engine.Find("Rupee(Clone)"));
+        TestHelpers.Run("press 0 X", "wait 0.6");
+        Assert.True(far.cut);
+    }
+
+    [Fact]
+    public void AGooberInReachIsKnockedOverAndGetsUp()
+    {
+        Game();
+        NetworkedGooberController other = TestHelpers.Get<NetworkedGooberController>("Goober1");
+        TestHelpers.Run("trigger ActionVolume0 Goober1", "press 0 X", "wait 0.6");
+        Assert.True(other.ragdolling);
+        TestHelpers.Run("wait 1.5");
+        Assert.False(other.ragdolling);
+    }
+
+    [Fact]
+    public void AiGoobersWalkToAShrubAndSwingEveryHalfSecond()
+    {
+        GameManager_RupeeRuckus gm = Game();
+        Transform ai = Engine.Find("Goober2").transform;
+        Transform target = AI.instance.targets[2];
+        float before = Vector3.Distance(ai.position, target.position);
+        TestHelpers.Run("wait 0.5");
+        Assert.True(Vector3.Distance(ai.position, target.position) < before - 0.5f);
+        Shrub shrub = ShrubWith(gm, true);
+        TestHelpers.Run("trigger ActionVolume2 " + shrub.name, "wait 0.6");
+        Assert.True(shrub.cut);
+        Assert.Equal(50, gm.scores[2]);
+    }
+}
