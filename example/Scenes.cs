@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-    public static readonly string[] Names = { "chatfilter", "holeblocker", "rupeeruckus", "skeeball", "speedforce" };
+    public static readonly string[] Names = { "chatfilter", "holeblocker", "rupeeruckus", "skeeball", "speedforce", "ai", "physics", "camera", "buttonlabel" };
     private static readonly List<GameObject> built = new List<GameObject>();
     /// <summary>
     /// The scenes built so far, in order.
@@ -26,6 +26,10 @@ public static partial class Scenes
             case "speedforce": SpeedforceScene(); break;
             case "rupeeruckus": RupeeRuckusScene(); break;
             case "skeeball": SkeeballScene(); break;
+            case "ai": AiScene(); break;
+            case "physics": PhysicsScene(); break;
+            case "camera": CameraScene(); break;
+            case "buttonlabel": ButtonLabelScene(); break;
             default: Console.WriteLine("no scene named " + name); return;
         }
         Activate();

@@ -100,7 +100,10 @@ public class GameManagerBase : MonoBehaviour
         }
         gameTime += Chronos.Timekeeper.instance.Clock("Global Time").deltaTime;
         UpdateGameTimeText(gameTime);
-        UpdateScores();
+        if (scoresText != null)
+        {
+            UpdateScores();
+        }
         for (int i = 0; i < 4; i++)
         {
             if (PlayerManager.instance.players[i].isAI && PlayerManager.instance.players[i].player != null)
