@@ -9,8 +9,9 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-    public static readonly string[] Names = { "chatfilter", "holeblocker", "rupeeruckus", "skeeball", "speedforce", "ai", "physics", "camera", "buttonlabel" };
+    public static readonly string[] Names = { "chatfilter", "holeblocker", "rupeeruckus", "skeeball", "speedforce", "ai", "physics", "camera", "buttonlabel", "lobby" };
     private static readonly List<GameObject> built = new List<GameObject>();
+    private static readonly List<GameObject> startInactive = new List<GameObject>();
     /// <summary>
     /// The scenes built so far, in order.
     /// </summary>
@@ -30,6 +31,7 @@ public static partial class Scenes
             case "physics": PhysicsScene(); break;
             case "camera": CameraScene(); break;
             case "buttonlabel": ButtonLabelScene(); break;
+            case "lobby": LobbyScene(); break;
             default: Console.WriteLine("no scene named " + name); return;
         }
         Activate();
@@ -51,6 +53,16 @@ public static partial class Scenes
         return go;
     }
 
+    /// <summary>
+    /// An object that the scene holds switched off.
+    /// </summary>
+    public static GameObject Inactive(GameObject go)
+    {
+        if (built.Contains(go)) startInactive.Add(go);
+        else go.SetActive(false);
+        return go;
+    }
+
     public static T Add<T>(GameObject go, Action<T> init = null) where T : Component
     {
         T c = go.AddComponent<T>();
@@ -62,9 +74,10 @@ public static partial class Scenes
     {
         foreach (GameObject go in built)
         {
-            go.SetActive(true);
+            go.SetActive(!startInactive.Contains(go));
         }
         built.Clear();
+        startInactive.Clear();
     }
 
     /// <summary>

@@ -34,10 +34,16 @@ public class NetworkedGooberController : Bolt.EntityBehaviour
     private float ragdollTimer;
     private float punchTimer;
 
+    /// <summary>
+    /// The slot is this machine's when it owns the entity, a remote player's otherwise.
+    /// </summary>
     public override void Attached()
     {
         onlineIndex = (entity.attachToken as CharacterCustomization).onlineIndex;
         localIndex = PlayerManager.instance.GetLocalFromOnline(onlineIndex);
+        PlayerSlot slot = PlayerManager.instance.players[onlineIndex];
+        slot.isLocal = entity.isOwner;
+        slot.isOnline = !entity.isOwner;
         GameManagerBase.instance.AddPlayer(onlineIndex, gameObject);
     }
 

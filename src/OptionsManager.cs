@@ -26,6 +26,7 @@ public class OptionsManager : MonoBehaviour
         { "TIT18", "None" },
         { "TIT21", "Island" },
         { "OPT10", "Drinking Game" },
+        { "JOIN", "Press A to join" },
         { "CON0", "Move" },
         { "CON1", "Jump" },
         { "CON2", "Punch" },

@@ -62,13 +62,15 @@ public class PlayerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// False when another enabled slot already holds the colour.
+    /// False when another taken slot (an AI, or one with a spawned player) already holds the
+    /// colour.
     /// </summary>
     public bool CanUseColor(int onlineIndex, int colorIndex)
     {
         for (int i = 0; i < players.Count; i++)
         {
-            if (i != onlineIndex && players[i].isEnabled && players[i].playerColorIndex == colorIndex)
+            bool taken = players[i].isEnabled && (players[i].isAI || players[i].player != null);
+            if (i != onlineIndex && taken && players[i].playerColorIndex == colorIndex)
             {
                 return false;
             }
