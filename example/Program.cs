@@ -10,9 +10,13 @@ public static class Program
     {
         if (args.Length == 0)
         {
-            Console.WriteLine("usage: dotnet run --project example -- <scene> < commands.txt");
+            Console.WriteLine("usage: dotnet run --project example -- <scene> [round points per slot] < commands.txt");
             Console.WriteLine("scenes: " + string.Join(", ", Scenes.Names));
             return 1;
+        }
+        for (int i = 1; i < args.Length; i++)
+        {
+            Scenes.RoundPoints.Add(int.Parse(args[i]));
         }
         Host.Start(args[0]);
         string line;

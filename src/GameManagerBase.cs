@@ -162,7 +162,8 @@ public class GameManagerBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Stores each slot's round points and loads the score scene, once.
+    /// Stores each slot's round points, beside its networked total so far, and loads the score
+    /// scene, once.
     /// </summary>
     public void GameOver(List<int> scores)
     {
@@ -173,6 +174,7 @@ public class GameManagerBase : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             PlayerManager.instance.players[i].gameScore = scores[i];
+            PlayerManager.instance.players[i].score = PlayerManager.instance.networkData.state.scores[i];
         }
         GamesManager.instance.LoadScoreScene();
     }

@@ -19,7 +19,6 @@ public class NetworkCallbacks : Bolt.GlobalEventListener
     private void SetReady(int onlineIndex, bool ready)
     {
         PlayerManager.instance.players[onlineIndex].isReady = ready;
-        PlayerManager.instance.networkData.state.playerData[onlineIndex].ready = ready;
     }
 
     public override void OnEvent(InitializePlayerDataCustomization evnt)

@@ -9,7 +9,7 @@ public class PlayerManager : MonoBehaviour
 {
     public static PlayerManager instance;
 
-    public List<PlayerSlot> players = new List<PlayerSlot>() { new PlayerSlot(), new PlayerSlot(), new PlayerSlot(), new PlayerSlot() };
+    public List<PlayerSlot> players = new List<PlayerSlot>() { new PlayerSlot(0), new PlayerSlot(1), new PlayerSlot(2), new PlayerSlot(3) };
     public List<PlayerColor> colors = new List<PlayerColor>()
     {
         new PlayerColor("Red", new Color(0.9f, 0.2f, 0.2f)),

@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public class PlayerSlot
 {
+    public int index;
     public GameObject player;
     public string playerName = "";
     public Color playerColor = Color.white;
@@ -16,7 +17,14 @@ public class PlayerSlot
     public bool isLocal;
     public bool isOnline;
     public bool isAI;
-    public bool isReady;
+    /// <summary>
+    /// The slot's ready flag lives in the replicated lobby state.
+    /// </summary>
+    public bool isReady
+    {
+        get { return PlayerManager.instance.networkData.state.playerData[index].ready; }
+        set { PlayerManager.instance.networkData.state.playerData[index].ready = value; }
+    }
     public bool isDead;
     public bool replicateCustomizations;
     /// <summary>
@@ -28,4 +36,9 @@ public class PlayerSlot
     /// </summary>
     public int gameScore;
     public int displayedScore;
+
+    public PlayerSlot(int index)
+    {
+        this.index = index;
+    }
 }
