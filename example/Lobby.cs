@@ -160,4 +160,32 @@ public static partial class Scenes
         Trigger(couchTrigger);
         Add<ProcessCollision>(couchTrigger, c => c.id = "CouchAchievement");
     }
+
+    /// <summary>
+    /// The single-player lobby: a panel for each of the four local controllers, and the main-menu
+    /// setup popup.
+    /// </summary>
+    private static void MenuScene()
+    {
+        GameObject rig = Obj("CameraRig");
+        Add<Camera>(Obj("Main Camera", rig.transform));
+        GameObject canvas = Obj("Canvas");
+        CharacterSetupGame gm = Add<CharacterSetupGame>(Obj("GameManager"));
+        gm.uiPrefab = PlayerPanelPrefab();
+        GooberPrefab();
+        for (int i = 0; i < 4; i++)
+        {
+            gm.spawns.Add(Point("Spawn" + i, new Vector3(-3 + 2 * i, 0, 0)));
+            gm.uiPositions.Add(Point("PanelPos" + i, new Vector3(-3 + 2 * i, 2, 0)));
+        }
+        GameObject rules = Obj("Rules");
+        Add<GameRulesController>(rules, r => r.panel = Inactive(Text("RulesText", rules.transform).gameObject));
+        PopupParts p = Popup(canvas.transform);
+        gm.gameSetup = Add<GameSetupPopupMainMenu>(p.root, s =>
+        {
+            s.sequencer = p.sequencer; s.button = p.button; s.readyText = p.readyText; s.panel = p.panel;
+            s.left = p.left; s.right = p.right; s.selectedColor = Color.white; s.unselectedColor = new Color(0.5f, 0.5f, 0.5f);
+            s.showAtStart = false;
+        });
+    }
 }

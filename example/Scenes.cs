@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-    public static readonly string[] Names = { "chatfilter", "holeblocker", "rupeeruckus", "skeeball", "speedforce", "ai", "physics", "camera", "buttonlabel", "lobby", "score" };
+    public static readonly string[] Names = { "chatfilter", "holeblocker", "rupeeruckus", "skeeball", "speedforce", "ai", "physics", "camera", "buttonlabel", "lobby", "menu", "score" };
     private static readonly List<GameObject> built = new List<GameObject>();
     private static readonly List<GameObject> startInactive = new List<GameObject>();
     /// <summary>
@@ -32,6 +32,7 @@ public static partial class Scenes
             case "camera": CameraScene(); break;
             case "buttonlabel": ButtonLabelScene(); break;
             case "lobby": LobbyScene(); break;
+            case "menu": MenuScene(); break;
             case "score": ScoreScene(); break;
             default: Console.WriteLine("no scene named " + name); return;
         }
