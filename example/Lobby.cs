@@ -102,6 +102,28 @@ public static partial class Scenes
         return p;
     }
 
+    /// <summary>
+    /// The goober prefab, and a spawn and a panel position for each slot.
+    /// </summary>
+    private static void Places(GameManagerBase gm, List<Transform> uiPositions)
+    {
+        GooberPrefab();
+        for (int i = 0; i < 4; i++)
+        {
+            gm.spawns.Add(Point("Spawn" + i, new Vector3(-3 + 2 * i, 0, 0)));
+            uiPositions.Add(Point("PanelPos" + i, new Vector3(-3 + 2 * i, 2, 0)));
+        }
+    }
+
+    /// <summary>
+    /// The rules panel, hidden until shown.
+    /// </summary>
+    private static GameRulesController Rules()
+    {
+        GameObject rules = Obj("Rules");
+        return Add<GameRulesController>(rules, r => r.panel = Inactive(Text("RulesText", rules.transform).gameObject));
+    }
+
     private static Transform Point(string name, Vector3 position)
     {
         Transform t = Obj(name).transform;
@@ -137,15 +159,8 @@ public static partial class Scenes
         gm.lights = Obj("Lights");
         gm.partyLights = Inactive(Obj("PartyLights"));
         gm.uiPrefab = PlayerPanelPrefab();
-        GooberPrefab();
-        for (int i = 0; i < 4; i++)
-        {
-            gm.spawns.Add(Point("Spawn" + i, new Vector3(-3 + 2 * i, 0, 0)));
-            gm.uiPositions.Add(Point("PanelPos" + i, new Vector3(-3 + 2 * i, 2, 0)));
-        }
-        GameObject rules = Obj("Rules");
-        gm.gameRules = Add<GameRulesController>(rules, r => r.panel = Text("RulesText", rules.transform).gameObject);
-        Inactive(gm.gameRules.panel);
+        Places(gm, gm.uiPositions);
+        gm.gameRules = Rules();
         PopupParts p = Popup(canvas.transform);
         gm.gameSetup = Add<GameSetupPopup>(p.root, s =>
         {
@@ -172,14 +187,8 @@ public static partial class Scenes
         GameObject canvas = Obj("Canvas");
         CharacterSetupGame gm = Add<CharacterSetupGame>(Obj("GameManager"));
         gm.uiPrefab = PlayerPanelPrefab();
-        GooberPrefab();
-        for (int i = 0; i < 4; i++)
-        {
-            gm.spawns.Add(Point("Spawn" + i, new Vector3(-3 + 2 * i, 0, 0)));
-            gm.uiPositions.Add(Point("PanelPos" + i, new Vector3(-3 + 2 * i, 2, 0)));
-        }
-        GameObject rules = Obj("Rules");
-        Add<GameRulesController>(rules, r => r.panel = Inactive(Text("RulesText", rules.transform).gameObject));
+        Places(gm, gm.uiPositions);
+        Rules();
         PopupParts p = Popup(canvas.transform);
         gm.gameSetup = Add<GameSetupPopupMainMenu>(p.root, s =>
         {

@@ -70,8 +70,7 @@ public static partial class Scenes
         gm.partyLights = Inactive(Obj("PartyLights"));
         gm.drinkPrefab = DrinkPopup("Drink").gameObject;
         gm.drinkAllPrefab = DrinkPopup("DrinkAll").gameObject;
-        GameObject rules = Obj("Rules");
-        gm.gameRules = Add<GameRulesController>(rules, r => r.panel = Inactive(Text("RulesText", rules.transform).gameObject));
+        gm.gameRules = Rules();
         gm.scoresText = Add<ScoresText>(Obj("Scores", canvas.transform));
         GameObject goober = GooberPrefab();
         for (int i = 0; i < 4; i++)
