@@ -30,7 +30,7 @@ namespace UnityEngine
             fixedAccumulator = 0;
             Time.time = 0;
             Time.frameCount = 0;
-            Input.Clear();
+            Input.EndFrame();
             Rewired.ReInput.players.Clear();
         }
 
@@ -234,7 +234,6 @@ namespace UnityEngine
         {
             GameObject clone = new GameObject(parent == null && source.isPrefab ? source.name + "(Clone)" : source.name);
             clone.active = source.active;
-            clone.tag = source.tag;
             map[source] = clone;
             map[source.transform] = clone.transform;
             clone.transform.SetParent(parent);

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool active = true;
         internal bool isPrefab;
         internal bool keepOnLoad;
-        public string tag = "Untagged";
 
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
@@ -118,7 +117,6 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag => go.tag;
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }

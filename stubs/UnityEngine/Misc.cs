@@ -14,37 +14,24 @@ namespace UnityEngine
         public static int frameCount;
     }
 
-    public enum KeyCode { None, Space, Return, Escape, Backspace, UpArrow, DownArrow, LeftArrow, RightArrow, O, P, S }
+    public enum KeyCode { Space, UpArrow, DownArrow, LeftArrow, RightArrow, O, P, S }
 
     /// <summary>Keyboard state, set by the host.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         public static string inputString = "";
 
-        public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
+        public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 
         /// <summary>The key goes down for the next frame.</summary>
         public static void PressKey(KeyCode key) { down.Add(key); }
 
-        public static void SetKey(KeyCode key, bool isHeld)
-        {
-            if (isHeld && held.Add(key)) down.Add(key);
-            if (!isHeld) held.Remove(key);
-        }
-
         internal static void EndFrame()
         {
             down.Clear();
             inputString = "";
-        }
-
-        internal static void Clear()
-        {
-            EndFrame();
-            held.Clear();
         }
     }
 
