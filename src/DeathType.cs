@@ -1,5 +1,4 @@
 public enum DeathType
 {
-    STOP,
     MAINTAIN_VELOCITY
 }

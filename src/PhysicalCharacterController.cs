@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A character body driven by its controller: each frame it moves by GetMovement and jumps on
-/// GetJump, falling back to the height it started at.
+/// GetJump, falling back to the height it started at. A dead one keeps its velocity.
 /// </summary>
 public class PhysicalCharacterController : MonoBehaviour
 {
@@ -13,7 +13,6 @@ public class PhysicalCharacterController : MonoBehaviour
     public float gravity = 20;
     public bool dead;
     public bool ragdolling;
-    public DeathType deathType;
     public Vector3 velocity;
     private float groundY;
 
@@ -38,10 +37,6 @@ public class PhysicalCharacterController : MonoBehaviour
                 velocity.y = jumpSpeed;
             }
         }
-        else if (deathType != DeathType.MAINTAIN_VELOCITY)
-        {
-            velocity = Vector3.zero;
-        }
         velocity.y -= gravity * dt;
         Vector3 p = transform.position + velocity * dt;
         if (p.y <= groundY)
@@ -53,11 +48,10 @@ public class PhysicalCharacterController : MonoBehaviour
     }
 
     /// <summary>
-    /// The character stops taking input; MAINTAIN_VELOCITY keeps it sliding on.
+    /// The character stops taking input and, with MAINTAIN_VELOCITY, slides on.
     /// </summary>
     public void Die(DeathType type, float a, float b, float c)
     {
         dead = true;
-        deathType = type;
     }
 }
