@@ -10,7 +10,7 @@ public static partial class Scenes
 {
     /// <summary>
     /// A minigame started by name gets what a lobby would have left: controller 0 plays slot 0,
-    /// and the other slots are AI.
+    /// and the other slots are AI at the full game's default bots setting.
     /// </summary>
     private static void EnsurePlayers()
     {
@@ -22,6 +22,7 @@ public static partial class Scenes
         pm.players[0].playerName = "Player";
         pm.players[0].playerColor = pm.colors[0].color;
         pm.networkData.state.playerData[0].isAssigned = true;
+        pm.networkData.state.bots = 2;
         pm.SetupAI();
     }
 

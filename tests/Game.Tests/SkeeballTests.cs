@@ -48,10 +48,10 @@ public class SkeeballTests
     {
         GameManager_Skeeball gm = Game();
         TestHelpers.Run("wait 0.1");
-        Engine.Find("Ball2").GetComponent<BRigidBody>().SetPosition(new Vector3(0, -140, 0));
+        Engine.Find("Ball0").GetComponent<BRigidBody>().SetPosition(new Vector3(0, -140, 0));
         TestHelpers.Run("wait 0.05");
-        Assert.Equal(gm.spawns[2].position.x, Engine.Find("Ball2").transform.position.x);
-        Assert.True(Engine.Find("Ball2").transform.position.y > -1);
+        Assert.Equal(gm.spawns[0].position.x, Engine.Find("Ball0").transform.position.x);
+        Assert.True(Engine.Find("Ball0").transform.position.y > -1);
     }
 
     [Fact]
