@@ -8,17 +8,12 @@ public class NetworkCallbacks : Bolt.GlobalEventListener
 {
     public override void OnEvent(InitializePlayerDataReady evnt)
     {
-        SetReady(evnt.onlineIndex, true);
+        PlayerManager.instance.players[evnt.onlineIndex].isReady = true;
     }
 
     public override void OnEvent(InitializePlayerDataUnready evnt)
     {
-        SetReady(evnt.onlineIndex, false);
-    }
-
-    private void SetReady(int onlineIndex, bool ready)
-    {
-        PlayerManager.instance.players[onlineIndex].isReady = ready;
+        PlayerManager.instance.players[evnt.onlineIndex].isReady = false;
     }
 
     public override void OnEvent(InitializePlayerDataCustomization evnt)
