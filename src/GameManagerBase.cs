@@ -104,22 +104,24 @@ public class GameManagerBase : MonoBehaviour
         {
             UpdateScores();
         }
-        for (int i = 0; i < 4; i++)
-        {
-            if (PlayerManager.instance.players[i].isAI && PlayerManager.instance.players[i].player != null)
-            {
-                RunAI(PlayerManager.instance.players[i].player);
-            }
-        }
+        ForEachAI(RunAI);
     }
 
     public virtual void FixedUpdate()
+    {
+        ForEachAI(RunFixedUpdateAI);
+    }
+
+    /// <summary>
+    /// Calls the hook with the player object of every AI slot that has one.
+    /// </summary>
+    private void ForEachAI(Action<GameObject> hook)
     {
         for (int i = 0; i < 4; i++)
         {
             if (PlayerManager.instance.players[i].isAI && PlayerManager.instance.players[i].player != null)
             {
-                RunFixedUpdateAI(PlayerManager.instance.players[i].player);
+                hook(PlayerManager.instance.players[i].player);
             }
         }
     }

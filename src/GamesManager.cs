@@ -86,22 +86,13 @@ public class GamesManager : MonoBehaviour
     /// </summary>
     public void ChooseNextGame()
     {
+        bool onlyOne = games.FindAll(g => g.enabled).Count == 1;
         List<int> enabled = new List<int>();
         for (int i = 0; i < games.Count; i++)
         {
-            if (games[i].enabled && (i != lastGame || CountEnabled() == 1)) enabled.Add(i);
+            if (games[i].enabled && (i != lastGame || onlyOne)) enabled.Add(i);
         }
         nextGame = enabled.Count == 0 ? -1 : enabled[Random.Range(0, enabled.Count)];
-    }
-
-    private int CountEnabled()
-    {
-        int n = 0;
-        foreach (GameEntry g in games)
-        {
-            if (g.enabled) n++;
-        }
-        return n;
     }
 
     public void ToggleAllOn()

@@ -89,7 +89,7 @@ public class PlayerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The slot's colour if no other enabled slot holds it, else the first free one.
+    /// The slot's colour if CanUseColor allows it, else the next colour it allows.
     /// </summary>
     public int SolveColorConflicts(int onlineIndex)
     {

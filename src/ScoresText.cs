@@ -10,9 +10,14 @@ public class ScoresText : MonoBehaviour
     public List<TextMeshProUGUI> text = new List<TextMeshProUGUI>();
     public float popupTime = 1;
     public float riseSpeed = 1;
-    private List<TextMeshProUGUI> popups = new List<TextMeshProUGUI>();
-    private List<float> popupTimers = new List<float>();
-    private List<bool> popupRises = new List<bool>();
+    private List<Popup> popups = new List<Popup>();
+
+    private class Popup
+    {
+        public TextMeshProUGUI text;
+        public float timer;
+        public bool rise;
+    }
 
     /// <summary>
     /// A popup text at position under parent; rise makes it float up, and scale sizes it.
@@ -26,9 +31,7 @@ public class ScoresText : MonoBehaviour
         TextMeshProUGUI t = go.AddComponent<TextMeshProUGUI>();
         t.text = text;
         t.color = color;
-        popups.Add(t);
-        popupTimers.Add(popupTime);
-        popupRises.Add(rise);
+        popups.Add(new Popup() { text = t, timer = popupTime, rise = rise });
     }
 
     public void CreatePopupEvent(int amount, int playerNum)
@@ -38,20 +41,18 @@ public class ScoresText : MonoBehaviour
 
     void Update()
     {
-        for (int i = popups.Count - 1; i >= 0; i--)
+        foreach (Popup p in popups)
         {
-            popupTimers[i] -= Time.deltaTime;
-            if (popupRises[i])
+            p.timer -= Time.deltaTime;
+            if (p.rise)
             {
-                popups[i].transform.position += Vector3.up * riseSpeed * Time.deltaTime;
+                p.text.transform.position += Vector3.up * riseSpeed * Time.deltaTime;
             }
-            if (popupTimers[i] <= 0)
+            if (p.timer <= 0)
             {
-                Destroy(popups[i].gameObject);
-                popups.RemoveAt(i);
-                popupTimers.RemoveAt(i);
-                popupRises.RemoveAt(i);
+                Destroy(p.text.gameObject);
             }
         }
+        popups.RemoveAll(p => p.timer <= 0);
     }
 }

@@ -49,8 +49,6 @@ namespace UnityEngine
         public static void Step()
         {
             Time.frameCount++;
-            foreach (Component c in SceneComponents()) WakeComponent(c);
-            StartPending();
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
             {
