@@ -77,6 +77,14 @@ public class CharacterSetupGame : GameManagerBase
             }
         }
         setupVisibleLastFrame = gameSetup.visible;
+        // As in the online lobby, an open loot box closes on A once CloseLootBox accepts.
+        for (int i = 0; i < 4 && ProgressionManager.instance.openingLootBox; i++)
+        {
+            if (ControllerInput.instance.GetButton("A", i))
+            {
+                ProgressionManager.instance.CloseLootBox(null);
+            }
+        }
         int joined = 0;
         int ready = 0;
         for (int i = 0; i < 4; i++)

@@ -68,15 +68,20 @@ public class GamesManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts a new match's game list; the full game plays to 3000 coins plus 500 a round.
+    /// Starts a new match's game list; the full game and a single game play to 3000 coins plus
+    /// 500 a round, and the full game plays every game.
     /// </summary>
     public void ResetGames()
     {
         lastGame = -1;
         nextGame = -1;
-        if (gameMode == GameMode.MULTIGAME)
+        if (gameMode == GameMode.MULTIGAME || gameMode == GameMode.SINGLEGAME)
         {
             scoreNeeded = 3000 + 500 * PlayerManager.instance.networkData.state.numRounds;
+        }
+        if (gameMode == GameMode.MULTIGAME)
+        {
+            ToggleAllOn();
         }
     }
 
@@ -154,10 +159,16 @@ public class GamesManager : MonoBehaviour
     }
 
     /// <summary>
-    /// numGames holds the chosen island index in this mode.
+    /// numGames holds the chosen island index in this mode; the full game goes on to its first
+    /// minigame.
     /// </summary>
     public void LoadAdventure()
     {
+        if (gameMode == GameMode.MULTIGAME)
+        {
+            LoadNextGame();
+            return;
+        }
         TransitionManager.instance.LoadLevel(islands[Mathf.RoundToInt(Mathf.Clamp(numGames, 0, islands.Count - 1))].sceneName);
     }
 }

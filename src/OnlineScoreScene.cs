@@ -930,10 +930,10 @@ public class OnlineScoreScene : GameManagerBase {
     int GetWinner() {
         int currWinner = 0;
         int currScore = 0;
-        if (GamesManager.instance.gameMode == GameMode.MULTIGAME) {
+        if (GamesManager.instance.gameMode == GameMode.MULTIGAME || GamesManager.instance.gameMode == GameMode.SINGLEGAME) {
             for (int i = 0; i < 4; i++) {
                 // Strict greater-than means the lowest index wins among equal scores. Outside
-                // MULTIGAME this returns 0.
+                // MULTIGAME and SINGLEGAME this returns 0.
                 if (PlayerManager.instance.players[i].displayedScore > currScore) {
                     currWinner = i;
                     currScore = PlayerManager.instance.players[i].displayedScore;

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 using UnityEngine;
 
 /// <summary>
@@ -24,9 +26,25 @@ public class StatsManager : MonoBehaviour
     public bool UnlockDrankAllThree;
     public bool UnlockDrankAllFour;
 
+    /// <summary>
+    /// The stored stats are read back, so this run's games add to the earlier runs'.
+    /// </summary>
     void Awake()
     {
         instance = this;
+        if (File.Exists(GetPath()))
+        {
+            foreach (KeyValuePair<string, JsonElement> stat in new SaveGameFree.JsonSerializer().Deserialize<Dictionary<string, JsonElement>>(GetPath()))
+            {
+                System.Reflection.FieldInfo field = GetType().GetField(stat.Key);
+                field.SetValue(this, stat.Value.Deserialize(field.FieldType));
+            }
+        }
+    }
+
+    string GetPath()
+    {
+        return Path.Combine(Application.persistentDataPath, "stats.json");
     }
 
     /// <summary>
@@ -44,6 +62,6 @@ public class StatsManager : MonoBehaviour
         {
             GamesPlayed, GamesWon, TotalScore, FourPlayerGame, PerfectGame, PlayGame_Online, SpringCleaning,
             UnlockDrankAllOne, UnlockDrankAllTwo, UnlockDrankAllThree, UnlockDrankAllFour
-        }, Path.Combine(Application.persistentDataPath, "stats.json"));
+        }, GetPath());
     }
 }

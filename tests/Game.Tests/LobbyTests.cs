@@ -68,11 +68,14 @@ public class LobbyTests
     }
 
     [Fact]
-    public void TheHostConfirmsWithAHeldAAndTheCountdownLoadsTheChosenMode()
+    public void TheHostConfirmsWithAHeldAAndTheCountdownStartsTheFullGamesFirstMinigame()
     {
         OnlineCharacterSetup lobby = Lobby();
-        PlayerManager.instance.networkData.state.gameMode = (int)GameMode.MINIGAMES;
+        PlayerManager.instance.networkData.state.gameMode = (int)GameMode.SINGLEGAME;
         lobby.UpdateGameRules();
+        PlayerManager.instance.networkData.state.gameMode = (int)GameMode.MULTIGAME;
+        lobby.UpdateGameRules();
+        Assert.True(GamesManager.instance.games.TrueForAll(g => g.enabled));
         Ready(0);
         Assert.False(lobby.hostStartsUI.activeSelf);
         Ready(1);

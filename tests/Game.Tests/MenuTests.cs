@@ -71,9 +71,23 @@ public class MenuTests
         Assert.Equal(1, menu.minigameToPlay);
         Assert.Equal(10, PlayerManager.instance.networkData.state.numRounds);
         Assert.Equal(1, GamesManager.instance.nextGame);
+        Assert.Equal(8000, GamesManager.instance.scoreNeeded);
         TestHelpers.Run("press 0 A", "wait 0.3");
         Stick.Down(0, 3);
         TestHelpers.Run("press 0 A", "wait 5.2");
         Assert.Equal(GamesManager.instance.games[1].sceneName, Scenes.Loaded[1]);
+    }
+
+    [Fact]
+    public void ALootBoxClosesWithAAndThePanelsTakeInputAgain()
+    {
+        Menu();
+        TestHelpers.Run("press 0 A", "wait 0.3");
+        Stick.Up(0);
+        TestHelpers.Run("press 0 A", "wait 0.6");
+        Assert.True(ProgressionManager.instance.openingLootBox);
+        TestHelpers.Run("press 0 A", "wait 0.3", "press 0 A", "wait 0.3");
+        Assert.False(ProgressionManager.instance.openingLootBox);
+        Assert.True(Slot(0).isReady);
     }
 }

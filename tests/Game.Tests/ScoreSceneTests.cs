@@ -7,11 +7,12 @@ public class ScoreSceneTests
 
     /// <summary>
     /// A score scene started by name: controller 0 plays slot 0, the others are AI, and each slot
-    /// has its total so far and this round's points.
+    /// has its total so far and this round's points. A run without new saves reads the last one's.
     /// </summary>
-    private static OnlineScoreScene Scene(int[] totals, int[] round, GameMode mode = GameMode.MINIGAMES, int humans = 1)
+    private static OnlineScoreScene Scene(int[] totals, int[] round, GameMode mode = GameMode.MINIGAMES, int humans = 1, bool newSaves = true)
     {
-        TestHelpers.Start("score");
+        if (newSaves) TestHelpers.Start("score");
+        else Host.Start("score");
         GamesManager.instance.gameMode = mode;
         GamesManager.instance.scoreNeeded = 3000;
         for (int i = 0; i < 4; i++)
@@ -77,6 +78,19 @@ public class ScoreSceneTests
         Assert.Equal(1, StatsManager.instance.GamesPlayed);
         TestHelpers.Run("press 0 A", "wait 0.1");
         Assert.Equal(new[] { "score", "menu" }, Scenes.Loaded);
+    }
+
+    [Fact]
+    public void ASingleGameCrownsTheSlotAtTheTargetAndStatsAddUpOverRuns()
+    {
+        for (int run = 1; run <= 2; run++)
+        {
+            Scene(new[] { 1000, 2900, 0, 0 }, new[] { 0, 300, 0, 0 }, GameMode.SINGLEGAME, 2, run == 1);
+            Slot(1).playerName = "Ann";
+            TestHelpers.Run("wait 7");
+            Assert.Equal("Ann", TestHelpers.Get<TMPro.TextMeshProUGUI>("WinnerName").text);
+            Assert.Equal(run, StatsManager.instance.GamesWon);
+        }
     }
 
     [Fact]
