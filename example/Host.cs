@@ -55,6 +55,9 @@ public static class Host
             case "trigger":
                 Engine.Trigger(Find(w[1]), Find(w[2]));
                 break;
+            case "untrigger":
+                Engine.Untrigger(Find(w[1]), Find(w[2]));
+                break;
             case "collide":
                 Engine.Collide(Find(w[1]), Find(w[2]));
                 break;

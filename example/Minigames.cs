@@ -81,16 +81,11 @@ public static partial class Scenes
             Add<Rigidbody>(ball, r => { r.useGravity = false; r.drag = 1; });
             Add<ControllerPlayer>(ball);
             Add<Collider>(ball);
+            Add<ProcessCollision>(ball, p => p.id = "Bumper");
             GameObject body = Obj("BallBody" + i, ball.transform);
             Add<Renderer>(body);
             Add<SetColorFromCharacter>(body);
             gm.characters[i] = ball;
-        }
-        for (int i = 0; i < 2; i++)
-        {
-            GameObject bumper = Obj("Bumper" + i);
-            Add<Collider>(bumper);
-            Add<ProcessCollision>(bumper, p => p.id = "Bumper");
         }
     }
 
@@ -175,21 +170,20 @@ public static partial class Scenes
             spawn.transform.position = new Vector3(-3 + 2 * i, 0, -10);
             gm.spawns.Add(spawn.transform);
         }
-        string[] ids = { "Goal10", "Goal20", "Bumper", "Bumper" };
-        string[] names = { "Goal10", "Goal20", "Bumper0", "Bumper1" };
-        for (int i = 0; i < 4; i++)
+        string[] ids = { "Goal10", "Goal20" };
+        for (int i = 0; i < 2; i++)
         {
-            GameObject target = Obj(names[i]);
+            GameObject target = Obj(ids[i]);
             target.transform.position = new Vector3(0, 0, 10 + 5 * i);
             Add<BulletUnity.BCollisionObject>(target);
             Add<BProcessCollision>(target, p => p.id = ids[i]);
-            if (i < 2) gm.goals.Add(target.transform);
+            gm.goals.Add(target.transform);
         }
         GameObject ball = GameObject.Prefab("Ball");
         Add<BulletUnity.BRigidBody>(ball);
         Add<ControllerPlayer>(ball);
         Add<NetworkedGooberBubbleController>(ball);
-        Add<BProcessCollision>(ball, p => p.id = "Ball");
+        Add<BProcessCollision>(ball, p => p.id = "Bumper");
         Add<RigidbodyRewind>(ball);
         GameObject visual = Obj("BallVisual", ball.transform);
         Add<PhysicsProxy>(Obj("BallProxy", ball.transform), p => p.target = visual);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The reach of a goober's swing: the objects whose triggers have touched it.
+/// The reach of a goober's swing: the objects whose triggers touch it.
 /// </summary>
 public class ActionVolume : MonoBehaviour
 {
@@ -14,5 +14,10 @@ public class ActionVolume : MonoBehaviour
         {
             overlappingObjects.Add(other.gameObject);
         }
+    }
+
+    void OnTriggerExit(Collider other)
+    {
+        overlappingObjects.Remove(other.gameObject);
     }
 }

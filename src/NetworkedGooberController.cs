@@ -4,7 +4,7 @@ using RootMotion.Dynamics;
 /// <summary>
 /// The networked goober. When its entity attaches it joins the slot named by its token. Each frame
 /// it walks by its controller, raises onPunch on a punch (one per punchTime), and while ragdolling
-/// slides with the knock it took and gets up after ragdollingGetUpDelay.
+/// slides along the ground with the knock it took and gets up after ragdollingGetUpDelay.
 /// </summary>
 public class NetworkedGooberController : Bolt.EntityBehaviour
 {
@@ -93,12 +93,12 @@ public class NetworkedGooberController : Bolt.EntityBehaviour
     }
 
     /// <summary>
-    /// Knocked over: the goober slides with velocity until it gets up.
+    /// Knocked over: the goober slides along the ground with velocity until it gets up.
     /// </summary>
     public void EnterRagdoll(Vector3 velocity, bool b)
     {
         ragdolling = true;
-        ragdollVelocity = velocity;
+        ragdollVelocity = new Vector3(velocity.x, 0, velocity.z);
         ragdollTimer = ragdollingGetUpDelay;
     }
 

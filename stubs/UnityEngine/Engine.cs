@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop. The host drives it: Step runs one frame (Start, the fixed
 // steps with FixedUpdate and the physics step, Update, LateUpdate, then deferred destroys and scene
-// loads); Trigger and Collide report contacts that the stand-in does not detect itself.
+// loads); Trigger, Untrigger and Collide report contacts that the stand-in does not detect itself.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -164,6 +164,13 @@ namespace UnityEngine
             Send(b, "OnTriggerEnter", ColliderOf(a));
         }
 
+        /// <summary>A trigger contact that ended: each gets OnTriggerExit with the other's collider.</summary>
+        public static void Untrigger(GameObject a, GameObject b)
+        {
+            Send(a, "OnTriggerExit", ColliderOf(b));
+            Send(b, "OnTriggerExit", ColliderOf(a));
+        }
+
         /// <summary>A collision between two objects: Bullet objects get BOnCollisionEnter, others OnCollisionEnter.</summary>
         public static void Collide(GameObject a, GameObject b)
         {
@@ -260,6 +267,7 @@ namespace UnityEngine
                 {
                     object value = f.GetValue(c);
                     if (value is Object o && map.TryGetValue(o, out Object mapped)) f.SetValue(c, mapped);
+                    else if (value is IDictionary) f.SetValue(c, Activator.CreateInstance(value.GetType()));
                     else if (value is Array array) f.SetValue(c, RemapList((IList)array.Clone(), map));
                     else if (value is IList list && value.GetType().IsGenericType)
                     {

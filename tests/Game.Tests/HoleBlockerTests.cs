@@ -98,10 +98,10 @@ public class HoleBlockerTests
     }
 
     [Fact]
-    public void TwoBumpersCollidingSpawnAnExplosion()
+    public void TwoBallsCollidingSpawnAnExplosion()
     {
         Game();
-        TestHelpers.Run("collide Bumper0 Bumper1");
+        TestHelpers.Run("collide Ball0 Ball1");
         Assert.Equal(1, TestHelpers.Get<ScreenShaker>("Explosion(Clone)").intensity);
     }
 

@@ -50,14 +50,21 @@ public class RupeeRuckusTests
     }
 
     [Fact]
-    public void AGooberInReachIsKnockedOverAndGetsUp()
+    public void AGooberInReachIsKnockedOverAlongTheGroundAndOutOfReachStaysUp()
     {
-        Game();
-        NetworkedGooberController other = TestHelpers.Get<NetworkedGooberController>("Goober1");
-        TestHelpers.Run("trigger ActionVolume0 Goober1", "press 0 X", "wait 0.6");
-        Assert.True(other.ragdolling);
+        GameManager_RupeeRuckus gm = Game();
+        NetworkedGooberController knocked = TestHelpers.Get<NetworkedGooberController>("Goober0");
+        float height = knocked.transform.position.y;
+        TestHelpers.Run("trigger ActionVolume2 Goober0", "wait 0.6", "untrigger ActionVolume2 Goober0");
+        Assert.True(knocked.ragdolling);
+        TestHelpers.Run("wait 0.5");
+        Assert.Equal(height, knocked.transform.position.y);
         TestHelpers.Run("wait 1.5");
-        Assert.False(other.ragdolling);
+        Assert.False(knocked.ragdolling);
+        Shrub shrub = ShrubWith(gm, true);
+        TestHelpers.Run("trigger ActionVolume0 " + shrub.name, "press 0 X", "wait 0.6");
+        Assert.False(knocked.ragdolling);
+        Assert.True(shrub.cut);
     }
 
     [Fact]

@@ -40,7 +40,16 @@ public class SkeeballTests
         int frames = BulletPhysicsWorld.instance.simulationFrame;
         Assert.InRange(frames, 28, 30);
         Assert.Equal(frames, TestHelpers.Get<RigidbodyRewind>("Ball0").snapshots.Count);
+        Assert.Equal(gm.spawns[0].position.x, TestHelpers.Get<RigidbodyRewind>("Ball0").snapshots[frames - 1].Position.x);
         Assert.True(Engine.Find("Ball0").transform.position.z > Engine.Find("Ball3").transform.position.z);
+    }
+
+    [Fact]
+    public void TwoBallsCollidingSpawnAnExplosion()
+    {
+        Game();
+        TestHelpers.Run("wait 0.1", "collide Ball0 Ball1");
+        Assert.Equal(1, TestHelpers.Get<ScreenShaker>("Explosion(Clone)").intensity);
     }
 
     [Fact]
