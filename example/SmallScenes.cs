@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using BulletUnity;
@@ -30,18 +29,18 @@ public static partial class Scenes
 
     /// <summary>
     /// A Bullet body moved by the arrow keys and recorded each world step, its eased proxy, and the
-    /// step controller with its "Sim Frame" text.
+    /// step controller, simulating, with its "Sim Frame" text.
     /// </summary>
     private static void PhysicsScene()
     {
         GameObject physics = Obj("Physics");
         Add<BulletPhysicsWorld>(physics);
         TextMeshProUGUI simTime = Add<TextMeshProUGUI>(Obj("SimFrame", Obj("Canvas").transform));
-        Add<PhysicsStepController>(physics, p => p.simTime = simTime);
+        Add<PhysicsStepController>(physics, p => { p.simTime = simTime; p.simulate = true; });
         GameObject body = Obj("Body");
         Add<BRigidBody>(body);
         Add<RigidbodyRewind>(body);
-        Add<KeyboardControl>(body, k => { k.forceScale = 600; k.inputs.Add(new Dictionary<int, InputState>()); });
+        Add<KeyboardControl>(body, k => k.forceScale = 600);
         GameObject visual = Obj("BodyVisual");
         Add<PhysicsProxy>(body, p => { p.target = visual; p.lerpSpeed = 10; });
     }

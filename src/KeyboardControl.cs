@@ -23,6 +23,10 @@ public class KeyboardControl : MonoBehaviour
     void Start()
     {
         rb = GetComponent<BRigidBody>();
+        while (inputs.Count <= playerNum)
+        {
+            inputs.Add(new Dictionary<int, InputState>());
+        }
     }
 
     // Update is called once per frame
@@ -65,8 +69,7 @@ public class KeyboardControl : MonoBehaviour
 
         s.frame = t;
         t++;
-        // Dictionary.Add throws on a repeated key, so t must keep rising; inputs must already hold
-        // a dictionary at index playerNum.
+        // Dictionary.Add throws on a repeated key, so t must keep rising.
         inputs[playerNum].Add(s.frame, s);
         NInputState m = NInputState.Create();
         m.onlineIndex = playerNum;

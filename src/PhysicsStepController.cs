@@ -23,9 +23,9 @@ public class PhysicsStepController : MonoBehaviour
 
     void Start()
     {
-        // The BulletPhysicsWorld must sit on this GameObject, since LateUpdate reads its
-        // simulationFrame.
-        world = GetComponent<BulletPhysicsWorld>(); // step isn't enabled yet, but it [will] be
+        // The BulletPhysicsWorld must sit on this GameObject, since FixedUpdate steps it and
+        // LateUpdate reads its simulationFrame.
+        world = GetComponent<BulletPhysicsWorld>();
 
         // just to force ammo.dll into the plugins folder. /// Note: no longer required
         var rb = new BRigidBody();
@@ -55,6 +55,11 @@ public class PhysicsStepController : MonoBehaviour
 
     public void FixedUpdate()
     {
+        if (simulate)
+        {
+            world.SimulateForward(1, Time.fixedDeltaTime);
+        }
+
         if (BoltNetwork.isServer)
         {
             // Server only: the first expiry comes after the initial 1 second, later ones every 2

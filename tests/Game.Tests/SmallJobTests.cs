@@ -39,24 +39,27 @@ public class SmallJobTests
         Assert.Equal(1, keys.inputs[0][0].movement.y);
         Assert.Equal(-1, keys.inputs[0][1].movement.x);
         Assert.Equal(0, keys.inputs[0][2].movement.x);
-        BulletPhysicsWorld.instance.SimulateForward(1, 1 / 60f);
         Assert.True(TestHelpers.Get<BRigidBody>("Body").velocity.z > 0);
-        TestHelpers.Run("wait 0.02");
-        Assert.Equal("Sim Frame: 1", TestHelpers.Get<TMPro.TextMeshProUGUI>("SimFrame").text);
+        Assert.True(TestHelpers.Get<BRigidBody>("Body").velocity.x < 0);
+        Assert.Equal("Sim Frame: 5", TestHelpers.Get<TMPro.TextMeshProUGUI>("SimFrame").text);
     }
 
     [Fact]
-    public void EachWorldStepRecordsTheBodyAndARecordedFrameCanBePutBack()
+    public void WhileSimulatingEachWorldStepRecordsTheBodyAndARecordedFrameCanBePutBack()
     {
         TestHelpers.Start("physics", "wait 0.02");
+        PhysicsStepController.instance.simulate = false;
+        TestHelpers.Run("wait 0.05");
+        Assert.Equal(1, BulletPhysicsWorld.instance.simulationFrame);
+        PhysicsStepController.instance.SimulationStarted(0);
         BRigidBody body = TestHelpers.Get<BRigidBody>("Body");
         body.velocity = new Vector3(6, 0, 0);
-        BulletPhysicsWorld.instance.SimulateForward(3, 1 / 60f);
+        TestHelpers.Run("wait 0.05");
         Vector3 atFrame1 = TestHelpers.Get<RigidbodyRewind>("Body").snapshots[1].Position;
-        BulletPhysicsWorld.instance.SimulateForward(30, 1 / 60f);
+        TestHelpers.Run("wait 0.5");
         TestHelpers.Get<RigidbodyRewind>("Body").ResetStateTo(1);
         Assert.Equal(atFrame1, body.transform.position);
-        Assert.Equal(33, BulletPhysicsWorld.instance.simulationFrame);
+        Assert.Equal(34, BulletPhysicsWorld.instance.simulationFrame);
     }
 
     [Fact]
@@ -69,8 +72,6 @@ public class SmallJobTests
         Assert.InRange(eased, 0.1f, 9);
         TestHelpers.Get<PhysicsProxy>("Body").SetPosition();
         Assert.Equal(10, Engine.Find("BodyVisual").transform.position.x);
-        PhysicsStepController.instance.SimulationStarted(0);
-        Assert.True(PhysicsStepController.instance.simulate);
     }
 
     [Fact]
