@@ -139,6 +139,7 @@ public class ChatFilter : MonoBehaviour
         if (myFilterTree == null)
         {
             Debug.LogError("The ChatFilter tree has not been generated yet.");
+            return new FilterResult();
         }
 
         FilterResult output = new FilterResult();

@@ -60,8 +60,8 @@ public class ChatFilter_Tree : MonoBehaviour
                     // At the end of "cat" the index is 3 and the match ends at 2.
                     int isWcEnd = CheckForWordCompletion(index);
                     // In partial mode an unfinished path still reports the last complete word
-                    // passed on the way.
-                    if (!onlyFindWholeWords && isWcEnd == -1)
+                    // passed on the way, as does a broken-apart word that ended at a non-letter.
+                    if ((!onlyFindWholeWords || filterBrokenApartWords) && isWcEnd == -1)
                     {
                         return latestFoundDirtyWord;
                     }
@@ -102,8 +102,9 @@ public class ChatFilter_Tree : MonoBehaviour
                     else
                     {
                         // A letter that leads nowhere: whole-word mode rejects "cats" for "cat",
-                        // while partial mode returns the end of "cat" found earlier.
-                        if (!onlyFindWholeWords)
+                        // while partial mode returns the end of "cat" found earlier, and so does
+                        // broken-apart mode for a "cat" that ended at a non-letter ("cat dog").
+                        if (!onlyFindWholeWords || filterBrokenApartWords)
                         {
                             return latestFoundDirtyWord;
                         }

@@ -96,7 +96,7 @@ public class GameManager_Speedforce : GameManagerBase {
 				else {
 					// AI keeps each random direction for 0.1 to 1.5 s before picking again.
 					if (moveTimers[i] <= 0) {
-						directions[i] = UnityEngine.Random.Range(0, 3);
+						directions[i] = UnityEngine.Random.Range(0, 4);
 						moveTimers[i] = UnityEngine.Random.Range(0.1f, 1.5f);
 					}
 
@@ -114,12 +114,12 @@ public class GameManager_Speedforce : GameManagerBase {
 	}
 
 	/// <summary>
-	/// Returns -1 when nobody is alive. Every controller slot must be non-null here.
+	/// Returns -1 when nobody is alive. Slots without a controller are skipped.
 	/// </summary>
 	public int GetRandomAlivePlayer() {
 		List<int> alivePlayers = new List<int>();
 		for (int i = 0; i < 4; i++) {
-			if (!controllers[i].dead && !controllers[i].ragdolling) {
+			if (controllers[i] != null && !controllers[i].dead && !controllers[i].ragdolling) {
 				alivePlayers.Add(i);
 			}
 		}

@@ -395,7 +395,7 @@ public class GameSetupPopup : MonoBehaviour
 
             string _m = String.Format(OptionsManager.instance.GetLocalizedString("TIT12"), "");
             left[1].text = _m+":";
-			right[1].text = _n + "";
+			right[1].text = numGames + "";
 		}
         else if (gameMode.Equals(2)) {
             int max = GamesManager.instance.games.Count;
@@ -425,7 +425,7 @@ public class GameSetupPopup : MonoBehaviour
 
             string _m = OptionsManager.instance.GetLocalizedString("TIT21");
             left[1].text = _m+" :";
-            right[1].text = OptionsManager.instance.GetLocalizedString(GamesManager.instance.islands[gameToPlay].localizedName) + " >";
+            right[1].text = OptionsManager.instance.GetLocalizedString(GamesManager.instance.islands[gameToPlay].localizedName) + "";
         }
 
         // Modes 1 and 3 force bots and drinking to 0 every frame, and those rows show the TIT18

@@ -387,7 +387,7 @@ public class GameSetupPopupMainMenu : MonoBehaviour
 
             string _m = String.Format(OptionsManager.instance.GetLocalizedString("TIT12"), "");
             left[1].text = _m+":";
-			right[1].text = _n + "";
+			right[1].text = numGames + "";
 		}
         else if (gameMode.Equals(2)) {
             int max = GamesManager.instance.games.Count;
@@ -417,7 +417,7 @@ public class GameSetupPopupMainMenu : MonoBehaviour
 
             string _m = OptionsManager.instance.GetLocalizedString("TIT17");
             left[1].text = _m+" :";
-            right[1].text = OptionsManager.instance.GetLocalizedString(GamesManager.instance.islands[gameToPlay].localizedName) + " >";
+            right[1].text = OptionsManager.instance.GetLocalizedString(GamesManager.instance.islands[gameToPlay].localizedName) + "";
         }
 
         // Modes 1 and 3 zero bots and drinking every frame before the row handlers run. A push on

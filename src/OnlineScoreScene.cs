@@ -945,11 +945,11 @@ public class OnlineScoreScene : GameManagerBase {
     }
 
     int GetMinigameWinner() {
-        int currWinner = 0;
+        int currWinner = -1;
         int currScore = 0;
         if (GamesManager.instance.gameMode == GameMode.MULTIGAME) {
             for (int i = 0; i < 4; i++) {
-                // This returns 0 when no player scored above 0 or the mode is not MULTIGAME.
+                // This returns -1 when no player scored above 0 or the mode is not MULTIGAME.
                 if (PlayerManager.instance.players[i].gameScore > currScore) {
                     currWinner = i;
                     currScore = PlayerManager.instance.players[i].gameScore;

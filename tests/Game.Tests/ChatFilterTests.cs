@@ -33,6 +33,10 @@ public class ChatFilterTests
         ChatFilter f = Filter();
         f.onlyFilterWholeWords = true;
         Assert.Equal("hecking ****", f.FilterString("hecking heck").output);
+        f.filterBrokenApartWords = true;
+        Assert.Equal("**** you", f.FilterString("heck you").output);
+        Assert.Equal("hecking", f.FilterString("hecking").output);
+        f.filterBrokenApartWords = false;
         f.onlyFilterWholeWords = false;
         Assert.Equal("****ing ****", f.FilterString("hecking heck").output);
     }

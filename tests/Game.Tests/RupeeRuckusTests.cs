@@ -68,6 +68,16 @@ public class RupeeRuckusTests
     }
 
     [Fact]
+    public void ARandomAlivePlayerIsOneWhoPlaysAndStandsUp()
+    {
+        TestHelpers.Start("rupeeruckus");
+        PlayerManager.instance.players[3].isEnabled = false;
+        TestHelpers.Run("trigger ActionVolume2 Goober0", "wait 0.6");
+        GameManager_RupeeRuckus gm = (GameManager_RupeeRuckus)GameManagerBase.instance;
+        for (int n = 0; n < 10; n++) Assert.Contains(gm.GetRandomAlivePlayer(), new[] { 1, 2 });
+    }
+
+    [Fact]
     public void AiGoobersWalkToAShrubAndSwingEveryHalfSecond()
     {
         GameManager_RupeeRuckus gm = Game();
