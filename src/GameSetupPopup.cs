@@ -382,7 +382,6 @@ public class GameSetupPopup : MonoBehaviour
             right[1].text = splits[1];
         }
 		else if (gameMode.Equals(1)) {
-			int _n = numGames;
 			int maxGames = 16;
 			int minGame = 5;
 

@@ -374,7 +374,6 @@ public class GameSetupPopupMainMenu : MonoBehaviour
             right[1].text = splits[1];
         }
 		else if (gameMode.Equals(1)) {
-			int _n = numGames;
 			int maxGames = 16;
 			int minGame = 5;
 
