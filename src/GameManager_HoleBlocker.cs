@@ -87,7 +87,6 @@ public class GameManager_HoleBlocker : GameManagerBase {
 		for (int i = 0; i < 4; i++) {
 			if (controllers[i] != null) {
 				if (!PlayerManager.instance.players[i].isAI) {
-					Player r = ControllerInput.instance.GetPlayer(i);
 					// Stick X maps to world X and stick Y to world Z. The force is applied on
 					// every physics step.
 					Vector3 v = new Vector3(ControllerInput.instance.GetAxis("Left Stick X", i), 0, ControllerInput.instance.GetAxis("Left Stick Y", i));

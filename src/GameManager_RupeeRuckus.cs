@@ -147,7 +147,7 @@ public class GameManager_RupeeRuckus : GameManagerBase {
 		if (hasGem) {
 			AddScore(cutter, 50);
 			scoresText.CreatePopupEvent(50, cutter);
-			GameObject rupee = (GameObject)GameObject.Instantiate(rupeePrefab);
+			GameObject rupee = GameObject.Instantiate(rupeePrefab);
 			rupee.transform.position = shrubList[index].transform.position + new Vector3(0, 1, 0);
 		}
 		shrubList[index].DoSetCut();

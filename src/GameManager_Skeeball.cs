@@ -50,7 +50,6 @@ public class GameManager_Skeeball : GameManagerBase {
 			}
 			return;
 		}
-		float dt = Chronos.Singleton<Chronos.Timekeeper>.instance.Clock("Global Time").deltaTime;
 		UpdateScores();
 		if (gameTime > timeLimit && !TransitionManager.instance.isLoadingLevel) {
 			GameOver(CalculateScores());
@@ -58,7 +57,6 @@ public class GameManager_Skeeball : GameManagerBase {
 	}
 
 	public override void FixedUpdate () {
-		float dt = Chronos.Singleton<Chronos.Timekeeper>.instance.Clock("Global Time").fixedDeltaTime;
 		// Clients send each local player's stick as a Bolt event, tagged with the online index i.
 		// The axes are read from the local controller index. No event is sent for a zero stick.
 		if (BoltNetwork.isClient == true) {
@@ -80,7 +78,6 @@ public class GameManager_Skeeball : GameManagerBase {
 				// A ball that falls below y -135 returns to its slot's spawn. The proxy is synced
 				// after the body moves. This runs even before the start and after the time limit.
 				if (controllers[i].transform.position.y < -135) {
-					int playerNum = controllers[i].GetComponent<NetworkedGooberBubbleController>().onlineIndex;
 					controllers[i].GetComponent<BRigidBody>().SetPosition(spawns[i].transform.position);
 					controllers[i].GetComponent<BRigidBody>().velocity = Vector3.zero;
 					controllers[i].GetComponentInChildren<PhysicsProxy>().SetPosition();

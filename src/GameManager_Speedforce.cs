@@ -58,7 +58,6 @@ public class GameManager_Speedforce : GameManagerBase {
 			}
 			if (controllers[i] != null) {
 				if (!PlayerManager.instance.players[i].isAI) {
-					Player r = ControllerInput.instance.GetPlayer(i);
 					float xScale = ControllerInput.instance.GetAxis("Left Stick X", i);
 					float yScale = ControllerInput.instance.GetAxis("Left Stick Y", i);
 					Debug.Log(xScale + " : " + yScale);

@@ -325,10 +325,9 @@ public class GameSetupPopup : MonoBehaviour
                     numGames = maxGames - 1;
                 }
 
-                int _n = numGames;
                 string _m = String.Format(OptionsManager.instance.GetLocalizedString("TIT12"), "");
                 left[1].text = "<"+_m+" :";
-                right[1].text = _n + " >";
+                right[1].text = numGames + " >";
             }
             else if (gameMode.Equals(2)) {
                 // gameToPlay wraps over games. With an empty list it ends at -1 and the lookup
@@ -527,7 +526,6 @@ public class GameSetupPopup : MonoBehaviour
 
 
     public void HideButton(){
-        float acTime = Mathf.Abs(button.time - 1);
         button.GotoAndPlay(0.9f);
         button.gameObject.SetActive(false);
     }

@@ -319,10 +319,9 @@ public class GameSetupPopupMainMenu : MonoBehaviour
                     numGames = maxGames - 1;
                 }
 
-                int _n = numGames;
                 string _m = String.Format(OptionsManager.instance.GetLocalizedString("TIT12"), "");
                 left[1].text = "<"+_m+" :";
-                right[1].text = _n + " >";
+                right[1].text = numGames + " >";
             }
             else if (gameMode.Equals(2)) {
                 // Wraps over games. An empty list leaves gameToPlay at -1 and the lookup throws.

@@ -194,7 +194,7 @@ public class OnlineCharacterSetup : GameManagerBase
                 Vector3 spawnPos = spawns[PlayerManager.instance.localToOnline[i]].transform.position;
                 CharacterCustomization cc = new CharacterCustomization();
                 cc.onlineIndex = PlayerManager.instance.localToOnline[i];
-                NetworkedGooberController gooberController = BoltNetwork.Instantiate(BoltPrefabs.Goober, (IProtocolToken)cc , spawnPos, spawns[PlayerManager.instance.localToOnline[i]].rotation).GetComponent<NetworkedGooberController>();
+                BoltNetwork.Instantiate(BoltPrefabs.Goober, cc, spawnPos, spawns[PlayerManager.instance.localToOnline[i]].rotation);
                 DLog.Log("Done instantiating, setting onlineIndex now");
 
                 // Locally spawned slots stop replicating customizations until their player readies

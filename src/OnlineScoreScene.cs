@@ -346,7 +346,7 @@ public class OnlineScoreScene : GameManagerBase {
     public void SetPodiumHeight(int player, float value) {
         // Height scales with progress toward the target. With scoreNeeded 3000, a score of 1500
         // gives a y-scale of 1, and reaching 3000 gives 2.
-        podiums[player].transform.localScale = new Vector3(1, 2f * value / (float)GamesManager.instance.scoreNeeded, 1);
+        podiums[player].transform.localScale = new Vector3(1, 2f * value / GamesManager.instance.scoreNeeded, 1);
     }
 
     public override void SetupPlayer(int onlineIndex) {
@@ -487,7 +487,6 @@ public class OnlineScoreScene : GameManagerBase {
                     // An AI round winner gets at most one chance to speak per scene, and only the
                     // server sends it.
                     if (PlayerManager.instance.players[minigameWinner].isAI && !aiTalked) {
-                        float ran = UnityEngine.Random.value;
                         if (UnityEngine.Random.value < ChatManager.instance.randomChanceAiSpeak) {
                             ChatManager.instance.SendChatMessage(minigameWinner, ChatManager.instance.aiWords[UnityEngine.Random.Range(0, ChatManager.instance.aiWords.Count)]);
                         }
@@ -881,14 +880,12 @@ public class OnlineScoreScene : GameManagerBase {
 
     bool SomeoneWon() {
         bool someoneWon = false;
-        int winner = -1;
         if (GamesManager.instance.gameMode == GameMode.MULTIGAME || GamesManager.instance.gameMode == GameMode.SINGLEGAME) {
             for (int i = 0; i < 4; i++) {
                 // This uses the displayed score, so a win is only seen after the count-up has
                 // reached scoreNeeded. It is only checked in MULTIGAME and SINGLEGAME modes.
                 if (PlayerManager.instance.players[i].displayedScore >= GamesManager.instance.scoreNeeded) {
                     someoneWon = true;
-                    winner = i;
                     break;
                 }
             }

@@ -26,9 +26,6 @@ public class PhysicsStepController : MonoBehaviour
         // The BulletPhysicsWorld must sit on this GameObject, since FixedUpdate steps it and
         // LateUpdate reads its simulationFrame.
         world = GetComponent<BulletPhysicsWorld>();
-
-        // just to force ammo.dll into the plugins folder. /// Note: no longer required
-        var rb = new BRigidBody();
     }
 
     void LateUpdate()

@@ -455,8 +455,6 @@ public class PlayerSetupUI : MonoBehaviour
         playerHat += idx;
         playerHat = (int)Mathf.Repeat(playerHat,PlayerManager.instance.costumes.Count);
 
-        bool ok = true;
-
         Debug.Log("Changing head for onlineIndex: " + PlayerManager.instance.localToOnline[localIndex]);
 
         PlayerManager.instance.players[onlineIndex].playerCostume = playerHat;

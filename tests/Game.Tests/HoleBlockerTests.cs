@@ -73,7 +73,7 @@ public class HoleBlockerTests
     [Fact]
     public void TheStickPushesBallZeroAndADashesOncePerCharge()
     {
-        GameManager_HoleBlocker gm = Game();
+        Game();
         Rigidbody ball = TestHelpers.Get<Rigidbody>("Ball0");
         TestHelpers.Run("wait 1.1", "stick 0 Left Stick X 1", "wait 0.1");
         float pushed = ball.velocity.x;

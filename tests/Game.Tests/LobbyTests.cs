@@ -156,7 +156,7 @@ public class LobbyTests
     [Fact]
     public void ASavedCustomizationComesBackInTheNextLobby()
     {
-        OnlineCharacterSetup lobby = Lobby();
+        Lobby();
         TestHelpers.Run("press 1 A", "type Ann", "press 1 A", "wait 0.3");
         Stick.Down(1);
         Stick.Right(1);

@@ -42,7 +42,7 @@ public class MenuTests
     [Fact]
     public void ADisabledSlotMovesOffTheColourOfAPlayerWhoJoins()
     {
-        CharacterSetupGame menu = Menu();
+        Menu();
         TestHelpers.Run("press 1 A", "wait 0.3");
         Stick.Down(1);
         Stick.Right(1);

@@ -27,7 +27,7 @@ public class SpeedforceTests
     [Fact]
     public void TheDominantStickAxisPastTheDeadZoneTurns()
     {
-        GameManager_Speedforce gm = Game();
+        Game();
         ControllerAI ai = TestHelpers.Get<ControllerAI>("Racer0");
         TestHelpers.Run("wait 0.1", "stick 0 Left Stick Y -0.6", "stick 0 Left Stick X 0.3", "wait 0.1");
         Assert.Equal(Vector3.back, ai.moveDir);
@@ -42,7 +42,7 @@ public class SpeedforceTests
     [Fact]
     public void AiRacersChangeDirectionAtRandom()
     {
-        GameManager_Speedforce gm = Game();
+        Game();
         ControllerAI ai = TestHelpers.Get<ControllerAI>("Racer2");
         System.Collections.Generic.HashSet<Vector3> seen = new System.Collections.Generic.HashSet<Vector3>();
         for (int i = 0; i < 40; i++)
