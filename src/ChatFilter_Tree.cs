@@ -58,14 +58,14 @@ public class ChatFilter_Tree : MonoBehaviour
                 if (index >= inputString.Length)
                 {
                     // At the end of "cat" the index is 3 and the match ends at 2.
-                    int isWcEnd = CheckForWordCompletion(index);
+                    int wordEnd = CheckForWordCompletion(index);
                     // In partial mode an unfinished path still reports the last complete word
                     // passed on the way, as does a broken-apart word that ended at a non-letter.
-                    if ((!onlyFindWholeWords || filterBrokenApartWords) && isWcEnd == -1)
+                    if ((!onlyFindWholeWords || filterBrokenApartWords) && wordEnd == -1)
                     {
                         return latestFoundDirtyWord;
                     }
-                    return isWcEnd;
+                    return wordEnd;
                 }
 
                 //If this node does not contain a pointer for child index 'index', it'll get kicked to the else condition.
@@ -77,25 +77,25 @@ public class ChatFilter_Tree : MonoBehaviour
                     {
                         // A non-letter ends the word: for "a cat." from index 2, '.' makes the
                         // index 5 here and the match ends at 4.
-                        int isWcEnd = CheckForWordCompletion(index - 1);
+                        int wordEnd = CheckForWordCompletion(index - 1);
 
                         //When filtering broken apart words, remember the completed word and keep going.
                         if (filterBrokenApartWords)
                         {
                             // The non-letter is skipped and the same node is kept, so "c.a.t"
                             // still matches "cat".
-                            if (isWcEnd != -1)
+                            if (wordEnd != -1)
                             {
-                                latestFoundDirtyWord = isWcEnd;
+                                latestFoundDirtyWord = wordEnd;
                             }
                         }
                         else
                         {
-                            if (!onlyFindWholeWords && isWcEnd == -1)
+                            if (!onlyFindWholeWords && wordEnd == -1)
                             {
                                 return latestFoundDirtyWord; //We didn't find a bad one, return a -1.
                             }
-                            return isWcEnd;
+                            return wordEnd;
                         }
                     }
                     //Kill abstract words if they were too word-like in onlyWholeWords case.

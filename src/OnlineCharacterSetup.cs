@@ -787,9 +787,9 @@ public class OnlineCharacterSetup : GameManagerBase
 
     public void Unready(int onlineIndex)
     {
-        InitializePlayerDataUnready InitializePlayerDataUnready = InitializePlayerDataUnready.Create();
-        InitializePlayerDataUnready.onlineIndex = onlineIndex;
-        InitializePlayerDataUnready.Send();
+        InitializePlayerDataUnready initializePlayerDataUnready = InitializePlayerDataUnready.Create();
+        initializePlayerDataUnready.onlineIndex = onlineIndex;
+        initializePlayerDataUnready.Send();
 
         // Any unready clears the host's start confirmation.
         hostReady = false;

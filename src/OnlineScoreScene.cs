@@ -684,7 +684,7 @@ public class OnlineScoreScene : GameManagerBase {
             if (!Tie()) {
                 winner = GetWinner();
                 Vector3 pos = PlayerManager.instance.players[winner].player.GetComponent<CharacterModel>().headBone.transform.position;
-                Vector3 pos2 = pos;
+                Vector3 headPos = pos;
                 float offset = 0f;
                 // These are per-slot framing offsets. With distanceFromFace 1, slot 3 ends up 0
                 // units in front of the head, and slot 0 is also moved 2 units along x.
@@ -699,7 +699,7 @@ public class OnlineScoreScene : GameManagerBase {
                 lights.gameObject.SetActive(false);
                 partyLights.gameObject.SetActive(true);
                 Camera.main.GetComponent<CameraContainer>().container.transform.position = Vector3.Lerp(Camera.main.GetComponent<CameraContainer>().container.transform.position, pos, Timekeeper.instance.Clock("Global Time").deltaTime * lerpSpeed);
-                Camera.main.GetComponent<CameraContainer>().container.transform.LookAt(pos2);
+                Camera.main.GetComponent<CameraContainer>().container.transform.LookAt(headPos);
                 // This block runs once per scene, so the stats below are counted only once.
                 if (!startedWinnerText) {
                     startedWinnerText = true;
@@ -957,10 +957,9 @@ public class OnlineScoreScene : GameManagerBase {
         return currWinner;
     }
 
-    void SendAIReadyEvent(int localIndex) {
+    void SendAIReadyEvent(int onlineIndex) {
         InitializePlayerDataReady evnt = InitializePlayerDataReady.Create();
-        // Callers pass the online slot here, which is sent as the event's onlineIndex.
-        evnt.onlineIndex = localIndex;
+        evnt.onlineIndex = onlineIndex;
         evnt.Send();
     }
 
